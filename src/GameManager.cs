@@ -62,6 +62,11 @@ public class GameManager : MonoBehaviour {
 	// Update is called once per frame
 	private void Update () {
 		if(!nextScene){
+			// Clamping to 0 also catches the time bomb penalties take below zero.
+			if (time <= 0) {
+				over = true;
+				time = 0;
+			}
 			Timer.text = time.ToString ("F1") + "s";
 			Score.text = "" + score;
 
@@ -83,11 +88,6 @@ public class GameManager : MonoBehaviour {
 				Invoke ("Special", UnityEngine.Random.Range(5f, time));
 			}
 
-			// Clamping to 0 also catches the time bomb penalties take below zero.
-			if (time <= 0) {
-				over = true;
-				time = 0;
-			}
 			if (started && !over) {
 				time -= Time.deltaTime;
 			}

@@ -46,12 +46,13 @@ public static class Host {
 	private static void Show() {
 		Console.WriteLine($"level {Application.loadedLevel}, timeScale {Time.timeScale}");
 		foreach (var g in Engine.objects) {
+			var at = Camera.main.WorldToScreenPoint(g.transform.position);
 			var parts = g.GetComponents<Component>().Select(c => c switch {
 				Text t => $"Text \"{t.text}\" {On(t)}",
 				Image i => $"Image {On(i)} alpha {i.color.a:0.##}" + (i.sprite == null ? "" : " " + i.sprite.name),
 				Canvas or Button => $"{c.GetType().Name} {On((Behaviour)c)}",
 				Animator an => "trigger " + an.trigger,
-				SpriteRenderer => $"at {Camera.main.WorldToScreenPoint(g.transform.position).x:0} {Camera.main.WorldToScreenPoint(g.transform.position).y:0}",
+				SpriteRenderer => $"at {at.x:0} {at.y:0}",
 				AudioSource au when g.GetComponent<bgMusic>() != null => au.isPlaying ? "music playing" : "music stopped",
 				_ => null
 			}).Where(s => s != null);

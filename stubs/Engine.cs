@@ -142,8 +142,6 @@ namespace UnityEngine {
 		/// <summary>Starts afresh with these scene builders and loads scene 0.</summary>
 		public static void Start(params Action[] builders) {
 			foreach (var g in objects) g.gone = true;
-			objects.Clear();
-			routines.Clear();
 			doomed.Clear();
 			scenes = builders;
 			quit = false;
@@ -167,7 +165,8 @@ namespace UnityEngine {
 			frame++;
 			Time.deltaTime = Time.timeScale / 60f;
 			var live = objects.ToArray();
-			foreach (var b in Behaviours(live)) {
+			var behaviours = Behaviours(live);
+			foreach (var b in behaviours) {
 				if (!b.started) {
 					b.started = true;
 					Call(b, "Start");
@@ -201,7 +200,7 @@ namespace UnityEngine {
 				pressed = null;
 			}
 
-			foreach (var b in Behaviours(live)) if (b.enabled) Call(b, "Update");
+			foreach (var b in behaviours) if (b.enabled) Call(b, "Update");
 
 			foreach (var r in routines.ToArray()) {
 				if (r.frame != frame && (r.wait -= Time.deltaTime) <= 0) Step(r);

@@ -28,6 +28,9 @@ public class bgMusic : MonoBehaviour {
 		if (SceneManager.GetActiveScene ().buildIndex == 1) {
 			ready = true;
 			canv = GameObject.Find("UI3").GetComponent<Canvas>();
+			if (!aud.isPlaying) {
+				aud.Play ();
+			}
 		}
 	}
 

@@ -76,6 +76,8 @@ public class JobTests : IDisposable {
 		Assert.Same(music, Get<AudioSource>("Music"));
 		Assert.True(music.isPlaying);
 		Assert.Equal(30, Game.time);
+		Do("click Exit", "click Replay", "wait 0.1");
+		Assert.True(music.isPlaying);
 	}
 
 	[Fact]

@@ -34,6 +34,9 @@ public class Bomb : MonoBehaviour {
 	/// go negative and GameManager clamps it to 0.
 	/// </summary>
 	private void OnMouseDown(){
+		if (gm.paused) {
+			return;
+		}
 		gm.bombPress ();
 		Destroy(gameObject);
 		gm.time -= penalty;

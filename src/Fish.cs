@@ -33,7 +33,7 @@ public class Fish : MonoBehaviour {
 			   || transform.position.y > Camera.main.ViewportToWorldPoint(new Vector3(0,1f,100)).y + GetComponent<SpriteRenderer>().bounds.size.y/2
 			   || transform.position.x < Camera.main.ViewportToWorldPoint(new Vector3(0f,0,100)).x - GetComponent<SpriteRenderer>().bounds.size.x
 			   || transform.position.y < Camera.main.ViewportToWorldPoint(new Vector3(0,0,100)).y - GetComponent<SpriteRenderer>().bounds.size.y/2){
-				aud[0].PlayOneShot(aud[0].clip);
+				AudioSource.PlayClipAtPoint(aud[0].clip, transform.position);
 				Destroy(gameObject);
 			}
 		}

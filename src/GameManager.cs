@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour {
 		// clear of the bowl area.
 		GameObject fish = Instantiate (pSpecial, new Vector3 (cam.ViewportToWorldPoint (new Vector3 (0, 0, 100)).x - pSpecial.GetComponent<SpriteRenderer>().bounds.size.x / 2 * scale.x
 		                                                      , UnityEngine.Random.Range (cam.ViewportToWorldPoint (new Vector3 (0, .28f, 0)).y + pSpecial.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y,
-		                                                                                  cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pSpecial.GetComponent<SpriteRenderer>().bounds.size.y / 2), -2), Quaternion.identity) as GameObject;
+		                                                                                  cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pSpecial.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y), -2), Quaternion.identity) as GameObject;
 		fish.GetComponent<Fish>().value = 50;
 		fish.GetComponent<Fish>().special = true;
 		fish.GetComponent<Fish>().speed = 12f;
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour {
 		scale = new Vector3 ((TopRight.x - BottomLeft.x) / sr.x, (TopRight.y - BottomLeft.y) / sr.y);
 		GameObject fish = Instantiate (pFish, new Vector3 (cam.ViewportToWorldPoint (new Vector3 (0, 0, 100)).x - pFish.GetComponent<SpriteRenderer>().bounds.size.x / 2 * scale.x
 		                                                   , UnityEngine.Random.Range (cam.ViewportToWorldPoint (new Vector3 (0, .28f, 0)).y + pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y,
-		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2), 2), Quaternion.identity) as GameObject;
+		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y), 2), Quaternion.identity) as GameObject;
 		fish.GetComponent<Fish>().value = 3;
 		fish.GetComponent<Fish>().speed = 9f;
 		fish.transform.localScale = scale;
@@ -200,7 +200,7 @@ public class GameManager : MonoBehaviour {
 		scale = new Vector3 ((TopRight.x - BottomLeft.x) / sr.x, (TopRight.y - BottomLeft.y) / sr.y);
 		GameObject fish = Instantiate (pFish, new Vector3 (cam.ViewportToWorldPoint (new Vector3 (0, 0, 100)).x - pFish.GetComponent<SpriteRenderer>().bounds.size.x / 2 * scale.x
 		                                                   , UnityEngine.Random.Range (cam.ViewportToWorldPoint (new Vector3 (0, .28f, 0)).y + pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y,
-		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2), 1), Quaternion.identity) as GameObject;
+		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y), 1), Quaternion.identity) as GameObject;
 		fish.GetComponent<Fish>().value = 2;
 		fish.GetComponent<Fish>().speed = 7.5f;
 		fish.transform.localScale = scale;
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour {
 		scale = new Vector3 ((TopRight.x - BottomLeft.x) / sr.x, (TopRight.y - BottomLeft.y) / sr.y);
 		GameObject fish = Instantiate (pFish, new Vector3 (cam.ViewportToWorldPoint (new Vector3 (0, 0, 100)).x - pFish.GetComponent<SpriteRenderer>().bounds.size.x / 2 * scale.x
 		                                                   , UnityEngine.Random.Range (cam.ViewportToWorldPoint (new Vector3 (0, .28f, 0)).y + pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y,
-		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2), 0), Quaternion.identity) as GameObject;
+		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pFish.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y), 0), Quaternion.identity) as GameObject;
 		fish.GetComponent<Fish>().value = 1;
 		fish.GetComponent<Fish>().speed = 6f;
 		fish.transform.localScale = scale;
@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour {
 		scale = new Vector3 ((TopRight.x - BottomLeft.x) / sr.x, (TopRight.y - BottomLeft.y) / sr.y);
 		GameObject bomb = Instantiate (pBomb, new Vector3 (cam.ViewportToWorldPoint (new Vector3 (0, 0, 100)).x - pBomb.GetComponent<SpriteRenderer>().bounds.size.x / 2 * scale.x
 		                                                   , UnityEngine.Random.Range (cam.ViewportToWorldPoint (new Vector3 (0, .28f, 0)).y + pBomb.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y,
-		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pBomb.GetComponent<SpriteRenderer>().bounds.size.y / 2), -1), Quaternion.identity) as GameObject;
+		                                                                               cam.ViewportToWorldPoint (new Vector3 (0, .9f, 0)).y - pBomb.GetComponent<SpriteRenderer>().bounds.size.y / 2 * scale.y), -1), Quaternion.identity) as GameObject;
 		bomb.GetComponent<Bomb>().penalty = 5f;
 		bomb.GetComponent<Bomb>().speed = 3f;
 		bomb.transform.localScale = scale;

@@ -85,6 +85,7 @@ namespace UnityEngine {
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
 	/// <summary>Keeps the last trigger set.</summary>

@@ -49,9 +49,7 @@ public class Fish : MonoBehaviour {
 		// Keeps the fish at its grab-time camera distance along the pointer ray so it follows the
 		// finger without changing depth.
 		if(dragging) {
-			Ray point = Camera.main.ScreenPointToRay(Input.mousePosition);
-			Vector3 p = point.GetPoint(distance);
-			transform.position = p;
+			transform.position = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint(distance);
 		}
 
 		// Undragged fish keep a constant swim speed; a dragged fish is released to an escape jump

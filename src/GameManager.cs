@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour {
 			float i = UnityEngine.Random.Range (0f, 10f);
 			// Sets the sprite on the prefab itself so the next Instantiate copies it; sprites must
 			// hold at least one sprite in Resources/fish.
-			pFish.GetComponent<SpriteRenderer>().sprite = sprites[(int)UnityEngine.Random.Range(0f,(float)sprites.Length)];
+			pFish.GetComponent<SpriteRenderer>().sprite = sprites[(int)UnityEngine.Random.Range(0f,sprites.Length)];
 			// Of a roll in 0-10: under 2.5 small (25%), under 6 medium (35%), else large (40%); a
 			// bomb joins a large fish when the roll is at most 6.1, about 1%.
 			if (i < 2.5) {

@@ -1,4 +1,4 @@
-// One test a job of the game, played through the example host's scenes and commands.
+// One test for each thing the game does, played through the example host's scenes and commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,11 +7,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests : IDisposable {
+public class GameTests : IDisposable {
 	private readonly string prefs = Path.GetTempFileName();
 	private readonly StringWriter output = new StringWriter();
 
-	public JobTests() {
+	public GameTests() {
 		Console.SetOut(output);
 		PlayerPrefs.Open(prefs);
 		Host.Start();
